@@ -42,8 +42,7 @@ namespace Garverio.OLE.Cryptography
             int nBitsMissing = stmp.Length % 8;
             if (nBitsMissing != 0)
             {
-                if ((nBitsMissing == 4) && (nBitsMissing * 8 > stmp.Length)) nBitsMissing = 1;
-                stmp = stmp.Substring(0, nBitsMissing * 8);
+                stmp = stmp.Substring(0, stmp.Length - nBitsMissing);
             }
 
             return Base2.Decode(stmp);

@@ -47,7 +47,7 @@ namespace Garverio.OLE.Cryptography
             string bin = Base64.Decode(value);
             for (int i = 0; i < bin.Length; i++)
             {
-                ret += ((char)(bin[i] ^ 0xF * (i + 1))).ToString();
+                ret += ((char)((bin[i] ^ 0xF * (i + 1)) & 0xFF)).ToString();
             }
             return ret;
         }

@@ -1,0 +1,6 @@
+namespace Garverio.OLE.HotelAutomationWrap
+{
+    public abstract class BaseOLEObject
+    {
+    }
+}
