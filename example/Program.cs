@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Garverio.OLE.HotelAutomationWrap;
+using Hotel;
 using Microsoft.Data.Sqlite;
 
 namespace Example
@@ -23,7 +24,8 @@ namespace Example
             Run(config, "CREATE TABLE Parametri (Nome TEXT, Valore TEXT)");
             Run(config, "INSERT INTO Parametri VALUES ($p0, $p1)", "Valuta", "EUR");
 
-            var ha = new HotelAutomationObj(new Stubs.HotelServer(azienda, config));
+            var server = new Stubs.HotelServer(azienda, config);
+            var ha = new HotelAutomationObj(server);
 
             var rooms = new SelectOLEQuery(ha, "Camere", "Piano >= 1", "Prezzo < 150");
             rooms.Open();
@@ -60,6 +62,13 @@ namespace Example
             {
                 Console.WriteLine("Global: " + e.Message);
             }
+
+            ha.HotelAutomationInstance.OnMessage += (DateTime dt, int msgId, TipoDestMessaggio destType, int dest, string message, ref string reply, bool parsed, bool endForCpu) =>
+                reply = "Message " + msgId + " for " + destType + " " + dest + " received: " + message.ToUpper();
+            ha.HotelAutomationInstance.OnQuit += () => Console.WriteLine("OnQuit arrived");
+            Console.WriteLine("Reply: " + server.SendMessage(1, TipoDestMessaggio.Postazione, 3, "room 101 checked out"));
+            server.Quit();
+
             File.Delete(aziendaFile);
             File.Delete(configFile);
         }

@@ -1,16 +1,26 @@
 // Stand-in for the hotel program's COM automation server, a Windows program that can't be had
-// here. It runs the queries on two SQLite databases (company and configuration).
+// here. It runs the queries on two SQLite databases (company and configuration), and hands its
+// events to the sinks that the interop's event provider advises on it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using Hotel;
 using Microsoft.Data.Sqlite;
 
 namespace Stubs
 {
-    public class HotelServer : HotelAutomation
+    public class HotelServer : HotelAutomation, IConnectionPointContainer, IConnectionPoint
     {
+        const int CONNECT_E_NOCONNECTION = unchecked((int)0x80040200);
+
         readonly string _aziendaConnectionString;
         readonly string _configConnectionString;
+        readonly Dictionary<int, IHotelAutomationEvents> _sinks = new Dictionary<int, IHotelAutomationEvents>();
+        int _lastCookie;
+        IHotelAutomationEvents_Event _events;
 
         public HotelServer(string aziendaConnectionString, string configConnectionString)
         {
@@ -18,22 +28,79 @@ namespace Stubs
             _configConnectionString = configConnectionString;
         }
 
+        // Made on first use from the type that [ComEventInterface] names, as the runtime does on Windows.
+        IHotelAutomationEvents_Event Events
+        {
+            get
+            {
+                if (_events == null)
+                {
+                    var attribute = typeof(IHotelAutomationEvents_Event).GetCustomAttribute<ComEventInterfaceAttribute>();
+                    _events = (IHotelAutomationEvents_Event)Activator.CreateInstance(attribute.EventProvider, this);
+                }
+                return _events;
+            }
+        }
+
         public event IHotelAutomationEvents_OnMessageEventHandler OnMessage
         {
-            add { throw new NotImplementedException(); }
-            remove { throw new NotImplementedException(); }
+            add { Events.OnMessage += value; }
+            remove { Events.OnMessage -= value; }
         }
 
         public event IHotelAutomationEvents_OnQuitEventHandler OnQuit
         {
-            add { throw new NotImplementedException(); }
-            remove { throw new NotImplementedException(); }
+            add { Events.OnQuit += value; }
+            remove { Events.OnQuit -= value; }
         }
 
         public event IHotelAutomationEvents_OnForceRefreshEventHandler OnForceRefresh
         {
-            add { throw new NotImplementedException(); }
-            remove { throw new NotImplementedException(); }
+            add { Events.OnForceRefresh += value; }
+            remove { Events.OnForceRefresh -= value; }
+        }
+
+        public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP)
+        {
+            if (riid != typeof(IHotelAutomationEvents).GUID) throw new COMException("No connection point for " + riid, CONNECT_E_NOCONNECTION);
+            ppCP = this;
+        }
+
+        public void Advise(object pUnkSink, out int pdwCookie)
+        {
+            pdwCookie = ++_lastCookie;
+            _sinks.Add(pdwCookie, (IHotelAutomationEvents)pUnkSink);
+        }
+
+        public void Unadvise(int dwCookie)
+        {
+            _sinks.Remove(dwCookie);
+        }
+
+        public void EnumConnectionPoints(out IEnumConnectionPoints ppEnum) => throw new NotImplementedException();
+
+        public void GetConnectionInterface(out Guid pIID) => throw new NotImplementedException();
+
+        public void GetConnectionPointContainer(out IConnectionPointContainer ppCPC) => throw new NotImplementedException();
+
+        public void EnumConnections(out IEnumConnections ppEnum) => throw new NotImplementedException();
+
+        // The server's side: each event goes to every advised sink.
+        public string SendMessage(int msgId, TipoDestMessaggio destType, int dest, string message)
+        {
+            string reply = "";
+            foreach (var sink in _sinks.Values.ToArray()) sink.OnMessage(DateTime.Now, msgId, destType, dest, message, ref reply, false, false);
+            return reply;
+        }
+
+        public void Quit()
+        {
+            foreach (var sink in _sinks.Values.ToArray()) sink.OnQuit();
+        }
+
+        public void ForceRefresh()
+        {
+            foreach (var sink in _sinks.Values.ToArray()) sink.OnForceRefresh();
         }
 
         public QuerySQL get_QuerySQL(string sql)
