@@ -35,8 +35,8 @@ namespace Garverio.OLE.Cryptography
             for (int i = 0; i < charsCount; i++)
             {
                 int c = value[i];
-                result[i] = (char)(((c >> 4) & 15) + (char)'A');
-                result[i + charsCount] = (char)((c & 15) + (char)'A');
+                result[i] = (char)(((c >> 4) & 15) + 'A');
+                result[i + charsCount] = (char)((c & 15) + 'A');
             }
             return new String(result);
         }
