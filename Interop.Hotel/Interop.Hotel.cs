@@ -30,7 +30,6 @@ namespace Hotel
             if (m_OnMessageDelegate != null)
             {
                 m_OnMessageDelegate(dt, msgId, destType, dest, message, ref reply, parsed, endForCpu);
-                return;
             }
         }
 
@@ -39,7 +38,6 @@ namespace Hotel
             if (m_OnQuitDelegate != null)
             {
                 m_OnQuitDelegate();
-                return;
             }
         }
 
@@ -48,7 +46,6 @@ namespace Hotel
             if (m_OnForceRefreshDelegate != null)
             {
                 m_OnForceRefreshDelegate();
-                return;
             }
         }
 
@@ -58,7 +55,6 @@ namespace Hotel
             m_OnMessageDelegate = null;
             m_OnQuitDelegate = null;
             m_OnForceRefreshDelegate = null;
-            return;
         }
 
     }
@@ -78,7 +74,6 @@ namespace Hotel
 
         void Init()
         {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
             System.Guid eventsInterfaceId;
             // These 16 bytes form the id of the outgoing interface looked up on the container.
             // Changing any byte makes FindConnectionPoint look for a different interface.
@@ -100,12 +95,10 @@ namespace Hotel
             guidBytes[14] = 76;
             guidBytes[15] = 192;
             eventsInterfaceId = new System.Guid(guidBytes);
-            m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint);
-            m_ConnectionPoint = connectionPoint;
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out m_ConnectionPoint);
             // This starts a fresh sink list each time the connection point is reacquired, since
             // the last removal sets the list to null.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
-            return;
         }
 
         public void add_OnMessage(IHotelAutomationEvents_OnMessageEventHandler handler)
@@ -114,7 +107,6 @@ namespace Hotel
             // together.
             lock (this)
             {
-                int cookie;
                 // A null connection point means nothing is subscribed yet, or everything was
                 // removed. In either case it is fetched again before Advise.
                 if (m_ConnectionPoint == null)
@@ -124,14 +116,11 @@ namespace Hotel
                 // Every handler gets its own sink and its own advise, even if the same handler is
                 // added twice.
                 Hotel.IHotelAutomationEvents_SinkHelper sinkHelper = new Hotel.IHotelAutomationEvents_SinkHelper();
-                cookie = 0;
                 // Advise runs before the delegate is assigned. An event that arrives in between
                 // reaches a sink whose delegate is null and is skipped.
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_OnMessageDelegate = handler;
                 m_aEventSinkHelpers.Add(sinkHelper);
-                return;
             }
         }
 
@@ -179,7 +168,6 @@ namespace Hotel
                     index = index + 1;
                 }
                 while (index < count);
-                return;
             }
         }
 
@@ -187,18 +175,14 @@ namespace Hotel
         {
             lock (this)
             {
-                int cookie;
                 if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 Hotel.IHotelAutomationEvents_SinkHelper sinkHelper = new Hotel.IHotelAutomationEvents_SinkHelper();
-                cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_OnQuitDelegate = handler;
                 m_aEventSinkHelpers.Add(sinkHelper);
-                return;
             }
         }
 
@@ -236,7 +220,6 @@ namespace Hotel
                     index = index + 1;
                 }
                 while (index < count);
-                return;
             }
         }
 
@@ -244,18 +227,14 @@ namespace Hotel
         {
             lock (this)
             {
-                int cookie;
                 if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
                 Hotel.IHotelAutomationEvents_SinkHelper sinkHelper = new Hotel.IHotelAutomationEvents_SinkHelper();
-                cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_OnForceRefreshDelegate = handler;
                 m_aEventSinkHelpers.Add(sinkHelper);
-                return;
             }
         }
 
@@ -293,7 +272,6 @@ namespace Hotel
                     index = index + 1;
                 }
                 while (index < count);
-                return;
             }
         }
 
@@ -302,7 +280,6 @@ namespace Hotel
             // The cast throws InvalidCastException if the object does not implement
             // IConnectionPointContainer.
             m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)connectionPointContainer;
-            return;
         }
 
         public void Dispose()
