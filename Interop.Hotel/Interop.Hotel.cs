@@ -74,27 +74,7 @@ namespace Hotel
 
         void Init()
         {
-            System.Guid eventsInterfaceId;
-            // These 16 bytes form the id of the outgoing interface looked up on the container.
-            // Changing any byte makes FindConnectionPoint look for a different interface.
-            byte[] guidBytes = new byte[16];
-            guidBytes[0] = 228;
-            guidBytes[1] = 81;
-            guidBytes[2] = 189;
-            guidBytes[3] = 115;
-            guidBytes[4] = 246;
-            guidBytes[5] = 151;
-            guidBytes[6] = 133;
-            guidBytes[7] = 77;
-            guidBytes[8] = 162;
-            guidBytes[9] = 150;
-            guidBytes[10] = 42;
-            guidBytes[11] = 85;
-            guidBytes[12] = 45;
-            guidBytes[13] = 46;
-            guidBytes[14] = 76;
-            guidBytes[15] = 192;
-            eventsInterfaceId = new System.Guid(guidBytes);
+            System.Guid eventsInterfaceId = typeof(IHotelAutomationEvents).GUID;
             m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out m_ConnectionPoint);
             // This starts a fresh sink list each time the connection point is reacquired, since
             // the last removal sets the list to null.
